@@ -1,0 +1,8 @@
+using DevExpress.ExpressApp;
+
+namespace BS.BatchNumber.Win
+{
+    public class BatchNumberWinModule : ModuleBase
+    {
+    }
+}

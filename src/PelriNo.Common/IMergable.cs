@@ -1,0 +1,6 @@
+namespace PelriNo.Common
+{
+    public interface IMergable
+    {
+    }
+}

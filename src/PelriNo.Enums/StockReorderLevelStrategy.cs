@@ -1,0 +1,8 @@
+namespace PelriNo.Enums
+{
+    public enum StockReorderLevelStrategy
+    {
+        None,
+        ByLocation
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelriNo.Interfaces
+{
+    public interface IPosition
+    {
+        int Pos { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using DevExpress.ExpressApp;
+
+namespace PelriNo.Stock
+{
+    public class StockModule : ModuleBase
+    {
+    }
+}
