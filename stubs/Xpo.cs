@@ -78,7 +78,7 @@ namespace DevExpress.Xpo
             IEnumerable<XPBaseObject> objects = _Store.Where(r => type.IsAssignableFrom(r.Value.Key)).Select(r => GetObjectByKey(r.Key)).ToList();
             if (withNew)
             {
-                objects = objects.Concat(_Objects.Where(o => type.IsInstanceOfType(o) && !_Store.ContainsKey(KeyOf(o))));
+                objects = objects.Concat(_Modified.Where(o => type.IsInstanceOfType(o) && !_Store.ContainsKey(KeyOf(o))));
             }
             return objects.Where(o => !o.IsDeleted).ToList();
         }
