@@ -31,9 +31,7 @@ namespace DevExpress.ExpressApp.Templates
     public enum ActionItemPaintStyle
     {
         Default,
-        Caption,
-        CaptionAndImage,
-        Image
+        CaptionAndImage
     }
 }
 

@@ -25,8 +25,6 @@ namespace DevExpress.ExpressApp
     {
         public List<Type> RequiredModuleTypes { get; } = new List<Type>();
 
-        public XafApplication Application { get; private set; }
-
         protected internal virtual IEnumerable<Type> GetRegularTypes()
         {
             return Type.EmptyTypes;
@@ -53,7 +51,6 @@ namespace DevExpress.ExpressApp
 
         public virtual void Setup(XafApplication application)
         {
-            Application = application;
         }
     }
 
@@ -176,8 +173,6 @@ namespace DevExpress.ExpressApp
     public enum TargetWindow
     {
         Default,
-        Current,
-        NewWindow,
         NewModalWindow
     }
 
@@ -203,10 +198,7 @@ namespace DevExpress.ExpressApp
     {
         public ShowViewSource(Frame sourceFrame, Actions.ActionBase sourceAction)
         {
-            SourceFrame = sourceFrame;
         }
-
-        public Frame SourceFrame { get; }
     }
 
     public class ShowViewStrategy
@@ -223,7 +215,7 @@ namespace DevExpress.ExpressApp
 
         public void ShowView(ShowViewParameters parameters, ShowViewSource showViewSource)
         {
-            Window window = new Window(_Application, parameters.TargetWindow == TargetWindow.NewModalWindow);
+            Window window = new Window(_Application);
             Windows.Add(window);
             window.SetView(parameters.CreatedView, parameters.Controllers);
         }
@@ -254,19 +246,13 @@ namespace DevExpress.ExpressApp
 
     public class ObjectChangedEventArgs : EventArgs
     {
-        public ObjectChangedEventArgs(object obj, string propertyName, object oldValue, object newValue)
+        public ObjectChangedEventArgs(string propertyName, object newValue)
         {
-            Object = obj;
             PropertyName = propertyName;
-            OldValue = oldValue;
             NewValue = newValue;
         }
 
-        public object Object { get; }
-
         public string PropertyName { get; }
-
-        public object OldValue { get; }
 
         public object NewValue { get; }
     }

@@ -278,12 +278,9 @@ namespace DevExpress.ExpressApp
 
     public class Window : Frame
     {
-        public Window(XafApplication application, bool isModal) : base(application)
+        public Window(XafApplication application) : base(application)
         {
-            IsModal = isModal;
         }
-
-        public bool IsModal { get; }
 
         public void Close()
         {

@@ -33,7 +33,7 @@ namespace DevExpress.Xpo
         private readonly List<XPBaseObject> _Modified = new List<XPBaseObject>();
         private bool _Loading;
 
-        internal event Action<XPBaseObject, string, object, object> Changed;
+        internal event Action<string, object> Changed;
 
         internal bool IsLoading
         {
@@ -98,13 +98,13 @@ namespace DevExpress.Xpo
             }
         }
 
-        internal void OnChanged(XPBaseObject obj, string propertyName, object oldValue, object newValue)
+        internal void OnChanged(XPBaseObject obj, string propertyName, object newValue)
         {
             if (!_Modified.Contains(obj))
             {
                 _Modified.Add(obj);
             }
-            Changed?.Invoke(obj, propertyName, oldValue, newValue);
+            Changed?.Invoke(propertyName, newValue);
         }
 
         internal void CommitChanges()
@@ -161,7 +161,7 @@ namespace DevExpress.Xpo
         public void Delete()
         {
             IsDeleted = true;
-            Session.OnChanged(this, nameof(IsDeleted), false, true);
+            Session.OnChanged(this, nameof(IsDeleted), true);
         }
 
         protected T GetPropertyValue<T>(string propertyName)
@@ -172,13 +172,12 @@ namespace DevExpress.Xpo
 
         protected bool SetPropertyValue<T>(string propertyName, T newValue)
         {
-            T oldValue = GetPropertyValue<T>(propertyName);
-            if (Equals(oldValue, newValue))
+            if (Equals(GetPropertyValue<T>(propertyName), newValue))
             {
                 return false;
             }
             Values[propertyName] = newValue;
-            Session.OnChanged(this, propertyName, oldValue, newValue);
+            Session.OnChanged(this, propertyName, newValue);
             return true;
         }
 
@@ -226,7 +225,7 @@ namespace DevExpress.ExpressApp.Xpo
         public XPObjectSpace(Session session)
         {
             Session = session;
-            session.Changed += (obj, name, oldValue, newValue) => ObjectChanged?.Invoke(this, new ObjectChangedEventArgs(obj, name, oldValue, newValue));
+            session.Changed += (name, value) => ObjectChanged?.Invoke(this, new ObjectChangedEventArgs(name, value));
         }
 
         public event EventHandler<ObjectChangedEventArgs> ObjectChanged;

@@ -13,9 +13,7 @@ namespace DevExpress.Utils
     public enum FormatType
     {
         None,
-        Numeric,
-        DateTime,
-        Custom
+        Numeric
     }
 
     public class FormatInfo
@@ -66,12 +64,6 @@ namespace DevExpress.XtraEditors.Controls
 
     public class ButtonPressedEventArgs : EventArgs
     {
-        public ButtonPressedEventArgs(EditorButton button)
-        {
-            Button = button;
-        }
-
-        public EditorButton Button { get; }
     }
 
     public class CustomDisplayTextEventArgs : EventArgs
@@ -189,7 +181,7 @@ namespace DevExpress.XtraEditors
             if (Enabled)
             {
                 button.PerformClick(this);
-                ButtonClick?.Invoke(this, new ButtonPressedEventArgs(button));
+                ButtonClick?.Invoke(this, new ButtonPressedEventArgs());
             }
         }
     }

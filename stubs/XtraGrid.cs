@@ -143,8 +143,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class MasterRowEventArgs : EventArgs
     {
         public int RowHandle { get; internal set; }
-
-        public int RelationIndex { get; internal set; }
     }
 
     public class MasterRowGetRelationNameEventArgs : MasterRowEventArgs
@@ -169,8 +167,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class CustomRowCellEditEventArgs : EventArgs
     {
-        public int RowHandle { get; internal set; }
-
         public GridColumn Column { get; internal set; }
     }
 
@@ -227,8 +223,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             get { return DataSource.Count; }
         }
 
-        public int FocusedRowHandle { get; set; }
-
         public GridColumn FocusedColumn { get; set; }
 
         public bool IsEditing { get; private set; }
@@ -262,7 +256,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         // A user's start of an edit in the focused cell; a read-only column refuses it.
         public void ShowEditor()
         {
-            CustomRowCellEdit?.Invoke(this, new CustomRowCellEditEventArgs { RowHandle = FocusedRowHandle, Column = FocusedColumn });
+            CustomRowCellEdit?.Invoke(this, new CustomRowCellEditEventArgs { Column = FocusedColumn });
             IsEditing = FocusedColumn.OptionsColumn.AllowEdit && (FocusedColumn.ColumnEdit == null || !FocusedColumn.ColumnEdit.ReadOnly);
         }
 
@@ -275,9 +269,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             MasterRowGetRelationCount?.Invoke(this, count);
             for (int i = 0; i < count.RelationCount && !empty.IsEmpty; i++)
             {
-                MasterRowGetRelationNameEventArgs name = new MasterRowGetRelationNameEventArgs { RowHandle = rowHandle, RelationIndex = i };
+                MasterRowGetRelationNameEventArgs name = new MasterRowGetRelationNameEventArgs { RowHandle = rowHandle };
                 MasterRowGetRelationName?.Invoke(this, name);
-                MasterRowGetChildListEventArgs childList = new MasterRowGetChildListEventArgs { RowHandle = rowHandle, RelationIndex = i };
+                MasterRowGetChildListEventArgs childList = new MasterRowGetChildListEventArgs { RowHandle = rowHandle };
                 MasterRowGetChildList?.Invoke(this, childList);
                 GridView detail;
                 if (GridControl.LevelTree.Nodes.TryGetValue(name.RelationName, out detail))
