@@ -138,7 +138,7 @@ namespace DevExpress.ExpressApp.Editors
         {
             Type elementType = _Property.PropertyType.GetInterfaces().Concat(new[] { _Property.PropertyType }).First(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(System.Collections.Generic.IEnumerable<>)).GetGenericArguments()[0];
             CollectionSource collectionSource = new CollectionSource(View.ObjectSpace, elementType, (System.Collections.IEnumerable)_Property.GetValue(CurrentObject));
-            ListView = new ListView(View.Application, _Property.DeclaringType.Name + "_" + _Property.Name + "_ListView", collectionSource, false);
+            ListView = new ListView(View.Application, View.ObjectTypeInfo.Type.Name + "_" + _Property.Name + "_ListView", collectionSource, false);
             Frame = new Frame(View.Application);
             Frame.SetView(ListView, new Controller[0]);
             return ListView.Editor.Control;

@@ -66,8 +66,9 @@ namespace PelriNo.Stock.Win.Tests
         [Fact]
         public void SerialNumbersAreWrittenBackThroughTheDialogAndClearedWithTheItem()
         {
+            Stocks stock = Host.Stock(_ObjectSpace, "NA01");
             StockAssembly assembly = _ObjectSpace.CreateObject<StockAssembly>();
-            assembly.Stock = Host.Stock(_ObjectSpace, "NA01");
+            assembly.Stock = stock;
             Window window = Host.Show(_Application, _Application.CreateDetailView(_ObjectSpace, assembly));
             ButtonEdit serialNo = (ButtonEdit)Host.Item<ViewItem>(window, "SerialNoCol").Control;
             serialNo.PerformClick(serialNo.Properties.Buttons[0]);
@@ -83,6 +84,12 @@ namespace PelriNo.Stock.Win.Tests
             assembly.Stock = null;
             Assert.Equal(new[] { "", "", "" }, new[] { assembly.SerialNumber, assembly.SerialNumberRef1, assembly.SerialNumberRef2 });
             Assert.False(serialNo.Enabled);
+
+            StockDisassembly disassembly = _ObjectSpace.CreateObject<StockDisassembly>();
+            disassembly.Stock = stock;
+            serialNo = (ButtonEdit)Host.Item<ViewItem>(Host.Show(_Application, _Application.CreateDetailView(_ObjectSpace, disassembly)), "SerialNoCol").Control;
+            serialNo.PerformClick(serialNo.Properties.Buttons[0]);
+            Assert.Equal("StockInOutSerialNo_DetailView_StockOut", _Application.ShowViewStrategy.Windows.Last().View.Id);
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace PelriNo.Stock.BO
             {
                 return;
             }
-            foreach (StockTakeDetails line in StockTake.Details.OrderBy(o => o.Pos).Where(o => !o.IsDeleted && o.Variance != 0).ToList())
+            foreach (StockTakeDetails line in StockTake.Details.OrderBy(o => o.Pos).Where(o => o.Variance != 0).ToList())
             {
                 StockTakeAdjustmentDetails detail = new StockTakeAdjustmentDetails(_Adjustment.Session);
                 detail.Stock = line.Stock;
