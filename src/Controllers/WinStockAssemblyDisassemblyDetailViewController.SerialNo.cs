@@ -20,7 +20,8 @@ namespace PelriNo.Stock.Win.Controllers
             ISerialNumber serialNumber = View.CurrentObject as ISerialNumber;
             if (serialNoButtonEdit != null && serialNumber != null)
             {
-                serialNoButtonEdit.Enabled = serialNumber.Stock != null;
+                enableSerialNo = serialNumber.Stock != null;
+                serialNoButtonEdit.Enabled = enableSerialNo;
                 serialNoButtonEdit.EditValue = serialNumber.SerialNumber;
             }
         }

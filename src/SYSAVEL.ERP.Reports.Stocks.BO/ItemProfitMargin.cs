@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace SYSAVEL.ERP.Reports.Stocks.BO
@@ -34,12 +33,12 @@ namespace SYSAVEL.ERP.Reports.Stocks.BO
 
         public decimal ProfitLoss
         {
-            get { return Math.Round(NetAmount - NetCost, 2); }
+            get { return NetAmount - NetCost; }
         }
 
         public decimal Margin
         {
-            get { return NetAmount == 0 ? 0 : Math.Round(ProfitLoss / NetAmount * 100, 2); }
+            get { return NetAmount == 0 ? 0 : ProfitLoss / NetAmount * 100; }
         }
     }
 }
