@@ -13,6 +13,18 @@ using PelriNo.Stock.Win;
 
 namespace PelriNo.Stock.Win.Tests
 {
+    // Each test gets an application of its own, and an object space to prepare its data in.
+    public abstract class JobTests
+    {
+        protected readonly XafApplication _Application = Host.Create();
+        protected readonly IObjectSpace _ObjectSpace;
+
+        protected JobTests()
+        {
+            _ObjectSpace = _Application.CreateObjectSpace();
+        }
+    }
+
     // Does the host's part in the tests: the application with StockWinModule loaded, and what a
     // user does in its windows.
     internal static class Host

@@ -12,16 +12,8 @@ using Xunit;
 
 namespace PelriNo.Stock.Win.Tests
 {
-    public class ItemTests
+    public class ItemTests : JobTests
     {
-        private readonly XafApplication _Application = Host.Create();
-        private readonly IObjectSpace _ObjectSpace;
-
-        public ItemTests()
-        {
-            _ObjectSpace = _Application.CreateObjectSpace();
-        }
-
         [Fact]
         public void MergeMovesEveryReferenceOntoTheToItem()
         {

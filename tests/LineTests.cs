@@ -15,16 +15,8 @@ using Xunit;
 
 namespace PelriNo.Stock.Win.Tests
 {
-    public class LineTests
+    public class LineTests : JobTests
     {
-        private readonly XafApplication _Application = Host.Create();
-        private readonly IObjectSpace _ObjectSpace;
-
-        public LineTests()
-        {
-            _ObjectSpace = _Application.CreateObjectSpace();
-        }
-
         [Fact]
         public void LoadStockInsertsTheFittingItemsBelowTheFocusedLineWithTheirBalance()
         {
