@@ -181,17 +181,17 @@ namespace DevExpress.ExpressApp
         private readonly IEnumerable _Collection;
         private List<object> _Objects;
 
-        public CollectionSource(IObjectSpace objectSpace, Type objectType)
+        public CollectionSource(IObjectSpace objectSpace, Type objectType) : this(objectSpace, objectType, null)
         {
-            ObjectSpace = objectSpace;
-            ObjectType = objectType;
-            Reload();
         }
 
         // The nested kind shows a master object's collection, and adds to it.
-        internal CollectionSource(IObjectSpace objectSpace, Type objectType, IEnumerable collection) : this(objectSpace, objectType)
+        internal CollectionSource(IObjectSpace objectSpace, Type objectType, IEnumerable collection)
         {
+            ObjectSpace = objectSpace;
+            ObjectType = objectType;
             _Collection = collection;
+            Reload();
         }
 
         public IObjectSpace ObjectSpace { get; }
@@ -229,7 +229,10 @@ namespace DevExpress.ExpressApp
 
         public void Reload()
         {
-            _Objects = ObjectSpace.GetObjects(ObjectType, new GroupOperator(Criteria.Values.ToArray())).Cast<object>().ToList();
+            if (_Collection == null)
+            {
+                _Objects = ObjectSpace.GetObjects(ObjectType, new GroupOperator(Criteria.Values.ToArray())).Cast<object>().ToList();
+            }
         }
     }
 
