@@ -43,6 +43,9 @@ namespace PelriNo.Stock.Win.Tests
             Assert.Equal(10m, lines[1].CurrentBalance);
             Assert.Equal(-10m, lines[1].Variance);
             Assert.Equal(-10m, lines[1].PrevVariance);
+
+            lines = Load(NewStockTake(l1), o => { o.StockFrom = "LA01"; o.StockTo = "LA01"; });
+            Assert.Equal(10m, lines.Single().CurrentBalance);
         }
 
         [Fact]
@@ -179,7 +182,7 @@ namespace PelriNo.Stock.Win.Tests
         private List<StockTakeDetails> Load(StockTake stockTake, Action<LoadStock> filter)
         {
             ListView lines = Host.Item<ListPropertyEditor>(Host.ShowDetail(_Application, stockTake), "Details").ListView;
-            lines.Editor.FocusedObject = lines.CollectionSource.List[0];
+            lines.Editor.FocusedObject = lines.CollectionSource.List.Cast<object>().FirstOrDefault();
             Host.Action<PopupWindowShowAction>(Host.Item<ListPropertyEditor>(_Application.ShowViewStrategy.Windows.Last(), "Details").Frame, "LoadStock").DoExecute();
             Window dialog = _Application.ShowViewStrategy.Windows.Last();
             filter((LoadStock)dialog.View.CurrentObject);

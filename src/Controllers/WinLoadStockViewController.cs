@@ -195,7 +195,7 @@ namespace PelriNo.Stock.Win.Controllers
         {
             Session s = ((XPObjectSpace)ObjectSpace).Session;
             //Handle stock take
-            if (obj.Stock != null && ViewCurrentObject is StockTakeDetails)
+            if (obj.Stock != null && obj is StockTakeDetails)
             {
                 // Stock take lines take their location and date from the StockTake shown in the
                 // owning detail view.
