@@ -235,6 +235,8 @@ namespace DevExpress.ExpressApp
 
         IList<T> GetObjects<T>(Data.Filtering.CriteriaOperator criteria);
 
+        IList<T> GetObjects<T>(Data.Filtering.CriteriaOperator criteria, bool inTransaction);
+
         T GetObjectByKey<T>(object key);
 
         object GetKeyValue(object obj);

@@ -246,12 +246,22 @@ namespace DevExpress.ExpressApp.Xpo
 
         public IList GetObjects(Type type, CriteriaOperator criteria)
         {
-            return Session.GetObjects(type, true).Where(o => ReferenceEquals(criteria, null) || criteria.Fit(o)).ToList();
+            return GetObjects(type, criteria, false);
+        }
+
+        public IList GetObjects(Type type, CriteriaOperator criteria, bool inTransaction)
+        {
+            return Session.GetObjects(type, inTransaction).Where(o => ReferenceEquals(criteria, null) || criteria.Fit(o)).ToList();
         }
 
         public IList<T> GetObjects<T>(CriteriaOperator criteria)
         {
-            return GetObjects(typeof(T), criteria).Cast<T>().ToList();
+            return GetObjects<T>(criteria, false);
+        }
+
+        public IList<T> GetObjects<T>(CriteriaOperator criteria, bool inTransaction)
+        {
+            return GetObjects(typeof(T), criteria, inTransaction).Cast<T>().ToList();
         }
 
         public T GetObjectByKey<T>(object key)

@@ -99,7 +99,7 @@ namespace PelriNo.Stock.Win.Tests
         {
             Host.Setting("StockReorderLevelStrategy", "ByLocation");
             Stocks a01 = Host.Stock(_ObjectSpace, "RA01");
-            StockLocations l1 = _ObjectSpace.CreateObject<StockLocations>(), l2 = _ObjectSpace.CreateObject<StockLocations>();
+            StockLocations l1 = _ObjectSpace.CreateObject<StockLocations>(), l2 = _ObjectSpace.CreateObject<StockLocations>(), l3 = _ObjectSpace.CreateObject<StockLocations>();
             StockReorderByLocation existing = _ObjectSpace.CreateObject<StockReorderByLocation>();
             existing.Stock = a01;
             existing.StockLocation = l1;
@@ -117,13 +117,23 @@ namespace PelriNo.Stock.Win.Tests
             dialog = AddReorderLevel(setting, l1, 7);
             Assert.Equal("Stock reorder level by location already exist.", Assert.Throws<UserFriendlyException>(() => Host.Accept(dialog)).Message);
             Assert.Equal(2, new Session().Query<StockReorderByLocation>().Count(o => o.Stock != null && o.Stock.Id == a01.Id));
+
+            dialog = AddReorderLevel(setting, l3, 1);
+            dialog.View.ObjectSpace.CreateObject<StockReorderByLocation>().StockLocation = dialog.View.ObjectSpace.GetObjectByKey<StockLocations>(l3.Id);
+            Assert.Throws<UserFriendlyException>(() => Host.Accept(dialog));
+            Assert.Equal(2, new Session().Query<StockReorderByLocation>().Count(o => o.Stock != null && o.Stock.Id == a01.Id));
         }
 
         [Fact]
-        public void ReorderSettingIsDisabledWithoutAStrategy()
+        public void ReorderSettingIsDisabledWithoutAStrategyOrStockControl()
         {
             Host.Setting("StockReorderLevelStrategy", null);
             Stocks a01 = Host.Stock(_ObjectSpace, "RB01");
+            _ObjectSpace.CommitChanges();
+            Assert.False(Host.Action<SimpleAction>(Host.ShowDetail(_Application, a01), "Stock Reorder Level by Location Setting").Enabled.ResultValue);
+
+            Host.Setting("StockReorderLevelStrategy", "ByLocation");
+            a01.StockControl = false;
             _ObjectSpace.CommitChanges();
             Assert.False(Host.Action<SimpleAction>(Host.ShowDetail(_Application, a01), "Stock Reorder Level by Location Setting").Enabled.ResultValue);
         }

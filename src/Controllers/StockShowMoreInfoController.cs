@@ -25,6 +25,11 @@ namespace PelriNo.Stock.Win.Controllers
             base.OnActivated();
             this.ObjectSpace.ObjectChanged += new EventHandler<ObjectChangedEventArgs>(ObjectSpace_ObjectChanged);
         }
+        protected override void OnDeactivated()
+        {
+            this.ObjectSpace.ObjectChanged -= new EventHandler<ObjectChangedEventArgs>(ObjectSpace_ObjectChanged);
+            base.OnDeactivated();
+        }
         private void ObjectSpace_ObjectChanged(object sender, ObjectChangedEventArgs e)
         {
             if (e.PropertyName == "StockControl")
@@ -44,9 +49,10 @@ namespace PelriNo.Stock.Win.Controllers
         protected override void OnViewControlsCreated()
         {
             base.OnViewControlsCreated();
-            // The state is checked again whenever the current item changes, because ObjectChanged
-            // only fires when StockControl is edited.
+            // The state is checked for the item shown now, and again whenever the current item
+            // changes, because ObjectChanged only fires when StockControl is edited.
             View.CurrentObjectChanged += new EventHandler(View_CurrentObjectChanged);
+            View_CurrentObjectChanged(View, EventArgs.Empty);
         }
 
         private void View_CurrentObjectChanged(object sender, EventArgs e)
@@ -72,6 +78,7 @@ namespace PelriNo.Stock.Win.Controllers
                 // The form opens modally and is owned by the current window when its template is a
                 // Form.
                 _frm.ShowDialog(Frame.Template as System.Windows.Forms.Form);
+                _frm.Dispose();
             }
         }
         public SimpleAction ActionShowMoreInfo

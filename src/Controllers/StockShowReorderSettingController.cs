@@ -31,6 +31,11 @@ namespace PelriNo.Stock.Win.Controllers
             base.OnActivated();
             this.ObjectSpace.ObjectChanged += new EventHandler<ObjectChangedEventArgs>(ObjectSpace_ObjectChanged);
         }
+        protected override void OnDeactivated()
+        {
+            this.ObjectSpace.ObjectChanged -= new EventHandler<ObjectChangedEventArgs>(ObjectSpace_ObjectChanged);
+            base.OnDeactivated();
+        }
         private void ObjectSpace_ObjectChanged(object sender, ObjectChangedEventArgs e)
         {
             if (e.PropertyName == "StockControl")
@@ -82,10 +87,11 @@ namespace PelriNo.Stock.Win.Controllers
                             CriteriaOperator _findExies = CriteriaOperator.Parse(
                                 "Id != '" + _sl.Id.ToString() + "' And Stock.Id = '" + _mStock.Id.ToString() + "' And " +
                                 "StockLocation" + (_sl.StockLocation != null ? ".Id = '" + _sl.StockLocation.Id.ToString() + "'" : " IS NULL"));
-                            // Any other row for the same item and the same location counts as a
-                            // duplicate, with a null location matching another null location.
+                            // Any other row for the same item and the same location, saved or
+                            // added in this dialog, counts as a duplicate, with a null location
+                            // matching another null location.
                             // Throwing here cancels the accept, and nothing is committed.
-                            IList<StockReorderByLocation> _srblList = _os.GetObjects<StockReorderByLocation>(_findExies);
+                            IList<StockReorderByLocation> _srblList = _os.GetObjects<StockReorderByLocation>(_findExies, true);
                             if (_srblList.Count > 0) throw new UserFriendlyException("Stock reorder level by location already exist.");
                             else
                             {
@@ -121,9 +127,10 @@ namespace PelriNo.Stock.Win.Controllers
             if (_ReorderStrategy == default(StockReorderLevelStrategy))
                 _ActionShowReorderSetting.Enabled["DisableInViewMode"] = false;
             base.OnViewControlsCreated();
-            // The enabled state is refreshed again when the current item changes, because the same
-            // view can show a different record.
+            // The enabled state is set for the item shown now, and refreshed again when the current
+            // item changes, because the same view can show a different record.
             View.CurrentObjectChanged += new EventHandler(View_CurrentObjectChanged);
+            View_CurrentObjectChanged(View, EventArgs.Empty);
         }
 
         private void View_CurrentObjectChanged(object sender, EventArgs e)
