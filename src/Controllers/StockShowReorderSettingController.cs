@@ -64,12 +64,12 @@ namespace PelriNo.Stock.Win.Controllers
                 // A separate object space keeps the dialog's edits apart from the item detail
                 // view, and it commits only when the dialog is accepted.
                 IObjectSpace _os = Application.CreateObjectSpace();
-                String _DetailViewId = Application.GetListViewId(typeof(StockReorderByLocation));
+                String _ListViewId = Application.GetListViewId(typeof(StockReorderByLocation));
                 CollectionSource _cs = new CollectionSource(_os, typeof(StockReorderByLocation));
                 // The list shows only rows that belong to the current item, matched by its Guid in
                 // the criteria text.
                 _cs.SetCriteria("ListFilter", "Stock.Id = '" + _StockId.ToString() + "'");
-                e.ShowViewParameters.CreatedView = Application.CreateListView(_DetailViewId, _cs, false);
+                e.ShowViewParameters.CreatedView = Application.CreateListView(_ListViewId, _cs, false);
                 DialogController _dc = Application.CreateController<DialogController>();
                 _dc.SaveOnAccept = true;
                 _dc.Accepting += delegate(object s, DialogControllerAcceptingEventArgs o)
@@ -84,14 +84,14 @@ namespace PelriNo.Stock.Win.Controllers
                         if (!_sl.IsDeleted)
                         {
                             // Check for whether duplicate records exist. If yes, then give error message. Other wise allow to commit
-                            CriteriaOperator _findExies = CriteriaOperator.Parse(
+                            CriteriaOperator _findExisting = CriteriaOperator.Parse(
                                 "Id != '" + _sl.Id.ToString() + "' And Stock.Id = '" + _mStock.Id.ToString() + "' And " +
                                 "StockLocation" + (_sl.StockLocation != null ? ".Id = '" + _sl.StockLocation.Id.ToString() + "'" : " IS NULL"));
                             // Any other row for the same item and the same location, saved or
                             // added in this dialog, counts as a duplicate, with a null location
                             // matching another null location.
                             // Throwing here cancels the accept, and nothing is committed.
-                            IList<StockReorderByLocation> _srblList = _os.GetObjects<StockReorderByLocation>(_findExies, true);
+                            IList<StockReorderByLocation> _srblList = _os.GetObjects<StockReorderByLocation>(_findExisting, true);
                             if (_srblList.Count > 0) throw new UserFriendlyException("Stock reorder level by location already exist.");
                             else
                             {

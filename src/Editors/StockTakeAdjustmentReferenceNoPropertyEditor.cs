@@ -83,13 +83,13 @@ namespace PelriNo.Stock.Win.Editors
                 // adjustment.
                 dc.SaveOnAccept = false;
                 dc.Accepting += new EventHandler<DialogControllerAcceptingEventArgs>(this.DialogController_Accepting);
-                dc.WindowTemplateChanged += new EventHandler(this.dialogCotnroller_WindowTemplateChanged);
+                dc.WindowTemplateChanged += new EventHandler(this.dialogController_WindowTemplateChanged);
                 svp.Controllers.Add(dc);
                 _Application.ShowViewStrategy.ShowView(svp, new ShowViewSource(null, null));
             }
         }
 
-        private void dialogCotnroller_WindowTemplateChanged(object sender, EventArgs e)
+        private void dialogController_WindowTemplateChanged(object sender, EventArgs e)
         {
             // The dialog is resized to 800 by 400 only when the application implements
             // ISysaVelApplication; otherwise the default size stays.
