@@ -35,7 +35,7 @@ namespace PelriNo.Stock.Win.Controllers
             // The merge dialog uses its own object space, separate from the list view's.
             IObjectSpace objectSpace = e.Application.CreateObjectSpace();
             MergeItem mergeItem = new MergeItem(objectSpace, View.ObjectTypeInfo.Type, null);
-            DetailView dv = (DetailView)Application.CreateDetailView(objectSpace, mergeItem);
+            DetailView dv = Application.CreateDetailView(objectSpace, mergeItem);
             dv.ViewEditMode = ViewEditMode.Edit;
             e.View = dv;
             e.DialogController.AcceptAction.ConfirmationMessage = "Are you sure you want to merge the items";

@@ -61,8 +61,7 @@ namespace PelriNo.Stock.Win.Controllers
                         // The column's own edit mask is reused, so the suffixed text keeps the
                         // same number format. This assumes the column editor is a text edit.
                         String _Mask = ((RepositoryItemTextEdit)e.Column.ColumnEdit).Mask.EditMask;
-                        String _cellValue = String.Format("{0} {1}", ((Decimal)e.Value).ToString(_Mask), _row.Stock.UOMCode);
-                        e.DisplayText = _cellValue;
+                        e.DisplayText = String.Format("{0} {1}", ((Decimal)e.Value).ToString(_Mask), _row.Stock.UOMCode);
                     }
                 }
             }

@@ -199,7 +199,7 @@ namespace PelriNo.Stock.Win.Controllers
             {
                 // Stock take lines take their location and date from the StockTake shown in the
                 // owning detail view.
-                StockTake master = ((View.ObjectSpace.Owner as DetailView)).CurrentObject as StockTake;
+                StockTake master = (View.ObjectSpace.Owner as DetailView).CurrentObject as StockTake;
                 StockTakeDetails sd = obj as StockTakeDetails;
                 // The book balance only counts transactions for this stock up to the stock take
                 // date; a stock take with no location matches only transactions that also have no

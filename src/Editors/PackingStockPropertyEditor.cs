@@ -62,7 +62,6 @@ namespace PelriNo.Stock.Win.Editors
             // 12.5 shows as "13".
             if (ObjectTypeInfo != null)
             {
-                System.Type type = ObjectTypeInfo.Type;
                 // Assumes an XPO object space; any other kind fails this cast.
                 Session session = ((XPObjectSpace)_objectSpace).Session;
 

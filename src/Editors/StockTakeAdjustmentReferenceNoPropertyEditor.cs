@@ -68,9 +68,8 @@ namespace PelriNo.Stock.Win.Editors
             // On any object other than a StockTakeAdjustment the button does nothing.
             if (this.CurrentObject is StockTakeAdjustment)
             {
-                ReferenceStockTake referenceStockTake = null;
                 StockTakeAdjustment stockTakeAdjustment = View.CurrentObject as StockTakeAdjustment;
-                referenceStockTake = new ReferenceStockTake(stockTakeAdjustment);
+                ReferenceStockTake referenceStockTake = new ReferenceStockTake(stockTakeAdjustment);
 
                 ShowViewParameters svp = new ShowViewParameters();
                 // The picker shares this editor's object space, so the copied data lands in the
