@@ -78,8 +78,6 @@ namespace PelriNo.Stock.Win.Controllers
                 // focused row already holds a stock item with a description.
                 if (first && loadStock.SpaceBeforeInsertStock)
                 {
-                    #region Section 1
-
                     if (ViewCurrentObject == null)
                     {
                         obj = (ISupportLoadStock)View.CollectionSource.ObjectSpace.CreateObject(objType);
@@ -106,10 +104,6 @@ namespace PelriNo.Stock.Win.Controllers
                         }
                     }
 
-                    #endregion
-
-                    #region Section 2
-
                     obj = (ISupportLoadStock)View.CollectionSource.ObjectSpace.CreateObject(objType);
                     obj.Stock = item;
                     InsertStock(list, i, obj);
@@ -120,13 +114,9 @@ namespace PelriNo.Stock.Win.Controllers
                     }
                     AddObject(obj);
                     i++;
-
-                    #endregion
                 }
                 else
                 {
-                    #region Section 1
-
                     if (ViewCurrentObject == null)
                     {
                         obj = (ISupportLoadStock)View.CollectionSource.ObjectSpace.CreateObject(objType);
@@ -171,8 +161,6 @@ namespace PelriNo.Stock.Win.Controllers
                             i++;
                         }
                     }
-
-                    #endregion
                 }
             }
         }
