@@ -21,14 +21,14 @@ namespace PelriNo.Stock.Win.Controllers
     public partial class WinStockAssemblyDisassemblyDetailViewController : ViewController<DetailView>
     {
         /// <summary>
-        /// Detail-view controller for objects with serial numbers; the SerialNoCol button opens a
-        /// modal dialog for entering stock-in or stock-out serials.
+        /// The SerialNoCol editor, whose button opens a modal dialog for entering stock-in or
+        /// stock-out serials.
         /// </summary>
         private ButtonEdit serialNoButtonEdit;
         private StockInOutSerialNo stockInOutSerialNo;
         /// <summary>
-        /// Set to false in the constructor and never changed here, so the serial-number button is
-        /// always created disabled.
+        /// False from the constructor, so the serial-number button is created disabled;
+        /// UpdateSerialNoColValue then enables it while the current object has an item.
         /// </summary>
         private bool enableSerialNo;
         private IContainer components = null;
